@@ -37,10 +37,16 @@ public class GameTests
         return glyph.GetComponent<Draggable>();
     }
 
+    // The glyphs in the scene, oldest first, as Draggable's merge finds them.
+    static Draggable[] Pieces()
+    {
+        return (Draggable[])Object.FindObjectsOfType(typeof(Draggable));
+    }
+
     // The glyphs in the scene, sorted, such as "b3 r7" for a black 3 and a red 7.
     static string Glyphs()
     {
-        return string.Join(" ", Object.FindObjectsOfType(typeof(Draggable)).Cast<Draggable>().Select(d => (d.red ? "r" : "b") + d.level).OrderBy(s => s));
+        return string.Join(" ", Pieces().Select(d => (d.red ? "r" : "b") + d.level).OrderBy(s => s));
     }
 
     static string RightClick(float x, float y)
@@ -107,7 +113,7 @@ public class GameTests
         Assert.InRange(dragged.transform.position.x, 2.9f, 3f);
         Assert.Contains("SmallExplosion", Play("up 0\nshow"));
         Assert.Equal("b4 r7", Glyphs());
-        Draggable merged = Object.FindObjectsOfType(typeof(Draggable)).Cast<Draggable>().Single(d => d.level == 4);
+        Draggable merged = Pieces().Single(d => d.level == 4);
         Assert.InRange(merged.transform.position.x, 2.9f, 3f);
         Assert.Equal("IIII/IIII/IIII/IIII/ a=0.05", Counter());
     }
@@ -129,7 +135,7 @@ public class GameTests
     {
         Play("wait 4");
         RightClick(0f, 0f);
-        Draggable[] pieces = Object.FindObjectsOfType(typeof(Draggable)).Cast<Draggable>().ToArray();
+        Draggable[] pieces = Pieces();
         // The newer pieces, drawn on top, go aside first.
         Drag(pieces[3], -4f, -3f);
         Drag(pieces[2], 4f, -3f);
