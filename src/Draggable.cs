@@ -406,8 +406,8 @@ public class Draggable : MonoBehaviour
 
         }
 
-        // Shows the Onto hint only when the tutorial drag landed on nothing.
-        if (drag && count==0)
+        // Shows the Onto hint only when the tutorial drag landed on nothing and its partner still stands.
+        if (drag && count==0 && ontoObject != null)
         {
             ontoObject.GetComponent<Draggable>().ShowMessage(HelpfulMessage.Onto);
         }

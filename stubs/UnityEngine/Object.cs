@@ -8,6 +8,8 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    // Only == and != treat a destroyed object as null; Equals stays reference equality for the lists.
+#pragma warning disable CS0660, CS0661
     public class Object
     {
         public string name;
@@ -15,6 +17,18 @@ namespace UnityEngine
         // The live objects, oldest first, and those that Destroy removes at the end of the frame.
         internal static readonly List<GameObject> scene = new List<GameObject>();
         static readonly List<GameObject> doomed = new List<GameObject>();
+        // Set once Destroy has removed the object: as in Unity, it then equals null.
+        internal bool destroyed;
+
+        public static bool operator ==(Object a, Object b)
+        {
+            return ReferenceEquals(a is null || a.destroyed ? null : a, b is null || b.destroyed ? null : b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
 
         public static Object Instantiate(Object original)
         {
@@ -104,6 +118,7 @@ namespace UnityEngine
         static void Remove(Transform transform)
         {
             scene.Remove(transform.gameObject);
+            transform.gameObject.destroyed = true;
             foreach (Transform child in transform.children)
             {
                 Remove(child);
@@ -150,6 +165,10 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : Component
         {
+            if (destroyed)
+            {
+                throw new InvalidOperationException("The GameObject " + name + " has been destroyed but is still accessed.");
+            }
             return components.OfType<T>().FirstOrDefault();
         }
     }
