@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 // The scene is one, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job of the game, played through the host's scene, frames and mouse commands.
+// What the game does, played through the host's scene, frames and mouse commands.
 public class GameTests
 {
     public GameTests()
